@@ -1,0 +1,8 @@
+/// <summary>
+/// Clip is the value 0 and therefore the default.
+/// </summary>
+public enum AudioSubItemType
+{
+    Clip,
+    Item,
+}
