@@ -78,6 +78,10 @@ public static class Program
         manager.wizzard = Monster("wizzard", 1f, prefabs);
         manager.druid = Monster("druid", 1.5f, prefabs);
         manager.blood = Place("blood", prefabs.transform, 0, 0);
+
+        // A monster stands at half its lane's scale, so a lane passes 5.7 before it meets a wall.
+        Wall("leftWall", -4.5f);
+        Wall("rightWall", 4.5f);
         return manager;
     }
 
@@ -87,6 +91,13 @@ public static class Program
         placed.transform.parent = parent;
         placed.transform.localPosition = new Vector3(x, y, 0);
         return placed;
+    }
+
+    static void Wall(string name, float x)
+    {
+        GameObject wall = Place(name, null, x, 0);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(1, 9);
+        wall.AddComponent<outerWall>();
     }
 
     static GameObject Label(string name, Transform parent)
@@ -100,6 +111,7 @@ public static class Program
     {
         GameObject monster = Place(name, prefabs.transform, 0, 0);
         monster.AddComponent<speedHolder>().speed = speed;
+        monster.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
         return monster;
     }
 

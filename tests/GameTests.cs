@@ -186,6 +186,43 @@ public class GameTests
     }
 
     [Fact]
+    public void AMonsterAtAWallEndsTheRunAndOnlyAHigherScoreRaisesTheHighScore()
+    {
+        File.Delete(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
+        Engine.Frame("space");
+        PlayUntil(() => manager.currentScore > 50);
+        int first = manager.currentScore;
+
+        Engine.Wait(20);
+        Assert.True(manager.gameOverScreen.activeSelf);
+        Assert.False(manager.holderForLanes.gameObject.activeSelf);
+        Assert.Equal(1, manager.currentGameProgressLevel);
+        Assert.DoesNotContain(lanes, Grows);
+        Assert.Equal(first.ToString(), manager.gameoverScoreLabel.GetComponent<TextMesh>().text);
+        Assert.Equal(first.ToString(), manager.gameoverHighScoreLabel.GetComponent<TextMesh>().text);
+
+        Engine.Frame("space");
+        Assert.True(manager.mainMenu.activeSelf);
+        Assert.False(manager.gameOverScreen.activeSelf);
+        Assert.True(manager.bloodHolder.Cast<Transform>().Count() > 3);
+        Engine.Frame("return");
+        // The strikes' blood is cleared; the three monsters replaced at the start leave theirs.
+        Assert.Equal(3, manager.bloodHolder.Cast<Transform>().Count());
+        Assert.Equal(new[] { "lane5", "lane6", "lane7" }, lanes.Where(Grows).Select(l => l.gameObject.name));
+        Assert.All(lanes, l => Assert.True(Math.Abs(l.localScale.x) < 0.1f));
+        Engine.Wait(20);
+        Assert.Equal("0", manager.gameoverScoreLabel.GetComponent<TextMesh>().text);
+        Assert.Equal(first.ToString(), manager.gameoverHighScoreLabel.GetComponent<TextMesh>().text);
+
+        Engine.Frame("space");
+        Engine.Frame("space");
+        PlayUntil(() => manager.currentScore > first);
+        Engine.Wait(20);
+        Assert.True(manager.gameOverScreen.activeSelf);
+        Assert.Equal(manager.currentScore.ToString(), manager.gameoverHighScoreLabel.GetComponent<TextMesh>().text);
+    }
+
+    [Fact]
     public void TheScoreLabelBumpsThenReturnsToScaleOne()
     {
         Engine.Frame("space");

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Each frame: Start once, then Update, for each behaviour on an object active in the hierarchy;
-    /// then the coroutines and repeating invokes that are due; then the frame's destroys.
+    /// then OnTriggerEnter2D for boxes that begin to overlap; then the coroutines and repeating invokes that are due; then the frame's destroys.
     /// </summary>
     public static class Engine
     {
@@ -27,6 +27,7 @@ namespace UnityEngine
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static int frame;
         internal static string key;
+        static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         /// <summary>
         /// Empties the scene, so the host can build a new one.
@@ -36,6 +37,7 @@ namespace UnityEngine
             objects.Clear();
             destroyed.Clear();
             routines.Clear();
+            touching.Clear();
             frame = 0;
         }
 
@@ -60,6 +62,7 @@ namespace UnityEngine
                     behaviour.Send("Update");
                 }
             }
+            Touch();
             foreach (Routine routine in routines.Where(r => r.due <= frame).ToList())
             {
                 if (routines.Contains(routine))
@@ -117,6 +120,44 @@ namespace UnityEngine
             else
             {
                 routines.Remove(routine);
+            }
+        }
+
+        /// <summary>
+        /// Sends OnTriggerEnter2D(other) to the behaviours of both objects when the boxes of two
+        /// colliders on active objects, not destroyed in this frame, begin to overlap. No other physics.
+        /// </summary>
+        static void Touch()
+        {
+            List<BoxCollider2D> boxes = objects.Where(o => o.activeInHierarchy && !destroyed.Contains(o))
+                .SelectMany(o => o.components).OfType<BoxCollider2D>().ToList();
+            HashSet<(BoxCollider2D, BoxCollider2D)> overlapping = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+            for (int i = 0; i < boxes.Count; i++)
+            {
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    Vector3 a = boxes[i].transform.position;
+                    Vector3 b = boxes[j].transform.position;
+                    if (Math.Abs(a.x - b.x) * 2 < boxes[i].size.x + boxes[j].size.x
+                        && Math.Abs(a.y - b.y) * 2 < boxes[i].size.y + boxes[j].size.y)
+                    {
+                        overlapping.Add((boxes[i], boxes[j]));
+                    }
+                }
+            }
+            foreach ((BoxCollider2D first, BoxCollider2D second) in overlapping.Except(touching).ToList())
+            {
+                Trigger(first, second);
+                Trigger(second, first);
+            }
+            touching = overlapping;
+        }
+
+        static void Trigger(Collider2D self, Collider2D other)
+        {
+            foreach (MonoBehaviour behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+            {
+                behaviour.Send("OnTriggerEnter2D", other);
             }
         }
 

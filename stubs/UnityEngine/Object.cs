@@ -201,4 +201,16 @@ namespace UnityEngine
     {
         public int sortingLayerID;
     }
+
+    public class Collider2D : Component
+    {
+    }
+
+    /// <summary>
+    /// A box of size, centred on the object's position; the object's scale is not applied.
+    /// </summary>
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size;
+    }
 }

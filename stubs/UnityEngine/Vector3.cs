@@ -25,6 +25,18 @@ namespace UnityEngine
         }
     }
 
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+
     public struct Quaternion
     {
         public float x;
