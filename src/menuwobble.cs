@@ -22,7 +22,7 @@ public class menuwobble : MonoBehaviour
 
     public void startWobble()
     {
-        // The flag set here gates the scaling in Update. CancelInvoke in stopWobble stops only the
+        // The flag set here gates the scaling in Update; stopWobble clears it and stops the
         // direction flips.
         InvokeRepeating("wobble", 0.0f, 0.4f);
         isActiveThereforWobble = true;
@@ -31,6 +31,7 @@ public class menuwobble : MonoBehaviour
     public void stopWobble()
     {
         CancelInvoke();
+        isActiveThereforWobble = false;
     }
 	
 	// Update is called once per frame

@@ -236,4 +236,26 @@ public class GameTests
         Engine.Wait(0.1f);
         Assert.Equal(new Vector3(1, 1, 1), manager.liveScoreLabel.transform.localScale);
     }
+
+    [Fact]
+    public void TheMenuWobbleTurnsEveryFourTenthsOfASecondAndStopsWhenStopped()
+    {
+        menuwobble wobble = manager.arrowsForMenus.GetComponent<menuwobble>();
+        Transform arrows = manager.arrowsForMenus.transform;
+        float start = arrows.localScale.y;
+
+        Engine.Wait(0.4f);
+        Assert.Equal(start - 0.02f, arrows.localScale.y, 3);
+        Engine.Wait(0.4f);
+        Assert.Equal(start, arrows.localScale.y, 3);
+
+        wobble.stopWobble();
+        Vector3 stopped = arrows.localScale;
+        Engine.Wait(1);
+        Assert.Equal(stopped, arrows.localScale);
+
+        wobble.startWobble();
+        Engine.Wait(0.4f);
+        Assert.NotEqual(stopped, arrows.localScale);
+    }
 }
