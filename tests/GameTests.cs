@@ -29,11 +29,6 @@ public class GameTests
         return Expander(lane).expandToLeft || Expander(lane).expandToRight;
     }
 
-    float Scale(GameObject lane)
-    {
-        return lane.transform.localScale.x;
-    }
-
     Transform IconOn(Transform lane)
     {
         return manager.spawnPoolForIcons.Cast<Transform>().Single(i => i.localPosition.y == lane.localPosition.y);
@@ -131,7 +126,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AStrikePastTheMarkScoresFlipsTheLaneAndLeavesBloodOnlyOnceACooldown()
+    public void AStrikePastTheMarkScoresFlipsTheLaneAndLeavesBloodThenWaitsForItsCooldown()
     {
         Engine.Frame("space");
         Engine.Wait(11.5f);
