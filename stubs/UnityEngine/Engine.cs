@@ -9,7 +9,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Each frame: Start once, then Update, for each behaviour on an object active in the hierarchy;
-    /// then OnTriggerEnter2D for boxes that begin to overlap; then the coroutines and repeating invokes that are due; then the frame's destroys.
+    /// then OnTriggerEnter2D for boxes that begin to overlap; then the coroutines and repeating
+    /// invokes that are due; then the frame's destroys.
     /// </summary>
     public static class Engine
     {
