@@ -515,7 +515,7 @@ public class SceneManager : MonoBehaviour
                     }
                 }
             }
-            if (currentGameProgressLevel == 2)
+            else if (currentGameProgressLevel == 2)
             {
                 if (currentPlayerLinePos == 4 || currentPlayerLinePos == 5 || currentPlayerLinePos == 6 || currentPlayerLinePos == 2 || currentPlayerLinePos == 3 || currentPlayerLinePos == 8 || currentPlayerLinePos == 7)
                 {
@@ -535,7 +535,7 @@ public class SceneManager : MonoBehaviour
                     }
                 }
             }
-            if (currentGameProgressLevel == 3)
+            else if (currentGameProgressLevel == 3)
             {
 
 

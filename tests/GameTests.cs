@@ -172,11 +172,14 @@ public class GameTests
         Assert.False(manager.level2MiddleLaneUnlocks.activeSelf);
         Assert.Equal(Enumerable.Range(3, 7).Select(n => "lane" + n), lanes.Where(Grows).Select(l => l.gameObject.name));
         Assert.All(lanes.Where(Grows), l => Assert.True(Math.Abs(l.localScale.x) < 0.1f));
+        // Blood of the three replaced monsters and of the one struck.
+        Assert.Equal(4, manager.bloodHolder.Cast<Transform>().Count());
 
         PlayUntil(() => manager.currentScore > 100);
         Assert.Equal(3, manager.currentGameProgressLevel);
         Assert.False(manager.level3MiddleLaneUnlocks.activeSelf);
         Assert.Equal(11, lanes.Count(Grows));
+        Assert.Equal(8, manager.bloodHolder.Cast<Transform>().Count());
         Assert.All(lanes, l => Assert.True(Math.Abs(l.localScale.x) < 0.1f));
     }
 
