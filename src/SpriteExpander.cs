@@ -45,7 +45,7 @@ public class SpriteExpander : MonoBehaviour
             transform.localScale = new Vector3(currentYScale, transform.localScale.y, transform.localScale.z);
 
             currentPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
-            transform.position = currentPosition;
+            transform.localPosition = currentPosition;
         }
         if (expandToRight)
         {
@@ -56,7 +56,7 @@ public class SpriteExpander : MonoBehaviour
             transform.localScale = new Vector3(currentYScale, transform.localScale.y, transform.localScale.z);
 
             currentPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
-            transform.position = currentPosition;
+            transform.localPosition = currentPosition;
         }
 
         if(currentMonsterOnLine != null)
@@ -129,7 +129,7 @@ public class SpriteExpander : MonoBehaviour
     {
         if (currentMonsterOnLine != null)
         {
-            GameObject blood1 = Instantiate(blood, currentMonsterOnLine.transform.localPosition, new Quaternion(0.0f,0.0f,0.0f,0.0f)) as GameObject;
+            GameObject blood1 = Instantiate(blood, currentMonsterOnLine.transform.position, new Quaternion(0.0f,0.0f,0.0f,0.0f)) as GameObject;
             blood1.transform.parent = GameObject.Find("bloodholder").transform;
             Destroy(currentMonsterOnLine);
         }

@@ -93,6 +93,8 @@ public class GameTests
     [Fact]
     public void SpaceStartsALevelOneRunWithTheMiddleThreeLanesGrowing()
     {
+        manager.holderForLanes.localPosition = new Vector3(0, 1, 0);
+        float[] rows = lanes.Select(l => l.localPosition.y).ToArray();
         Engine.Frame("space");
         Engine.Wait(2);
 
@@ -106,6 +108,7 @@ public class GameTests
             Assert.Equal(Expander(lane).expandToLeft ? "warrior" : "skeleton", IconOn(lane).gameObject.name);
             Assert.Equal(lane.localScale.x / 2, IconOn(lane).localPosition.x, 3);
         }
+        Assert.Equal(rows, lanes.Select(l => l.localPosition.y));
     }
 
     [Fact]
@@ -128,6 +131,7 @@ public class GameTests
     [Fact]
     public void AStrikePastTheMarkScoresFlipsTheLaneAndLeavesBloodThenWaitsForItsCooldown()
     {
+        manager.spawnPoolForIcons.localPosition = new Vector3(0, 1, 0);
         Engine.Frame("space");
         Engine.Wait(11.5f);
         // Of three lanes, two grow the same way.
@@ -136,7 +140,7 @@ public class GameTests
         string key = left ? "left" : "right";
         GameObject fill = left ? manager.coolDownFillLeft : manager.coolDownFillRight;
         MoveMarkerTo(same[0]);
-        Vector3 monster = IconOn(same[0]).localPosition;
+        Vector3 monster = IconOn(same[0]).position;
         float before = same[0].localScale.x;
 
         Engine.Frame(left ? "right" : "left");
@@ -148,6 +152,7 @@ public class GameTests
         Assert.Equal(!left, Expander(same[0]).expandToLeft);
         Assert.Equal(left ? "skeleton" : "warrior", IconOn(same[0]).gameObject.name);
         Assert.Equal(monster.x, manager.bloodHolder.Cast<Transform>().Single().position.x, 1);
+        Assert.Equal(monster.y, manager.bloodHolder.Cast<Transform>().Single().position.y);
         Assert.Equal(0, fill.transform.localScale.x);
 
         MoveMarkerTo(same[1]);
