@@ -628,7 +628,7 @@ public class SceneManager : MonoBehaviour
     {
         mainMenu.SetActive(true);
         arrowsForMenus.SetActive(true);
-        arrowsForMenus.transform.position = arrowsPlayInMainMenu;
+        arrowsForMenus.transform.localPosition = arrowsPlayInMainMenu;
         isPlaySelectedInMainMenu = true;
 
     }

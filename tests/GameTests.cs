@@ -80,14 +80,18 @@ public class GameTests
     }
 
     [Fact]
-    public void FixZsortPutsTheScoreLabelOnSortingLayerZero()
+    public void LoadingPutsTheArrowOnPlayAndTheScoreLabelOnSortingLayerZero()
     {
         SceneManager loading = Program.BuildScene();
         loading.liveScoreLabel.GetComponent<Renderer>().sortingLayerID = 3;
+        Transform menus = new GameObject("menus").transform;
+        menus.localPosition = new Vector3(0, 1, 0);
+        loading.arrowsForMenus.transform.parent = menus;
 
         Engine.Frame();
 
         Assert.Equal(0, loading.liveScoreLabel.GetComponent<Renderer>().sortingLayerID);
+        Assert.Equal(2.31f, loading.arrowsForMenus.transform.localPosition.y);
     }
 
     [Fact]
