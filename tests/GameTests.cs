@@ -155,8 +155,9 @@ public class GameTests
         Assert.Equal(-before / 2, same[0].localScale.x, 1);
         Assert.Equal(!left, Expander(same[0]).expandToLeft);
         Assert.Equal(left ? "skeleton" : "warrior", IconOn(same[0]).gameObject.name);
-        Assert.Equal(monster.x, manager.bloodHolder.Cast<Transform>().Single().position.x, 1);
-        Assert.Equal(monster.y, manager.bloodHolder.Cast<Transform>().Single().position.y);
+        Vector3 blood = manager.bloodHolder.Cast<Transform>().Single().position;
+        Assert.Equal(monster.x, blood.x, 1);
+        Assert.Equal(monster.y, blood.y);
         Assert.Equal(0, fill.transform.localScale.x);
 
         MoveMarkerTo(same[1]);
