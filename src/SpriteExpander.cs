@@ -37,23 +37,23 @@ public class SpriteExpander : MonoBehaviour
     {
         if (expandToLeft)
         {
-            float currentYScale = transform.localScale.x;
+            float currentXScale = transform.localScale.x;
             Vector3 currentPosition = transform.localPosition;
             
 
-            currentYScale += (-currentspeed * Time.deltaTime);
-            transform.localScale = new Vector3(currentYScale, transform.localScale.y, transform.localScale.z);
+            currentXScale += (-currentspeed * Time.deltaTime);
+            transform.localScale = new Vector3(currentXScale, transform.localScale.y, transform.localScale.z);
 
             currentPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
             transform.localPosition = currentPosition;
         }
         if (expandToRight)
         {
-            float currentYScale = transform.localScale.x;
+            float currentXScale = transform.localScale.x;
             Vector3 currentPosition = transform.localPosition;
             
-            currentYScale += (currentspeed * Time.deltaTime);
-            transform.localScale = new Vector3(currentYScale, transform.localScale.y, transform.localScale.z);
+            currentXScale += (currentspeed * Time.deltaTime);
+            transform.localScale = new Vector3(currentXScale, transform.localScale.y, transform.localScale.z);
 
             currentPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
             transform.localPosition = currentPosition;
