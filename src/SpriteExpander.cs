@@ -38,25 +38,21 @@ public class SpriteExpander : MonoBehaviour
         if (expandToLeft)
         {
             float currentXScale = transform.localScale.x;
-            Vector3 currentPosition = transform.localPosition;
             
 
             currentXScale += (-currentspeed * Time.deltaTime);
             transform.localScale = new Vector3(currentXScale, transform.localScale.y, transform.localScale.z);
 
-            currentPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
-            transform.localPosition = currentPosition;
+            transform.localPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
         }
         if (expandToRight)
         {
             float currentXScale = transform.localScale.x;
-            Vector3 currentPosition = transform.localPosition;
             
             currentXScale += (currentspeed * Time.deltaTime);
             transform.localScale = new Vector3(currentXScale, transform.localScale.y, transform.localScale.z);
 
-            currentPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
-            transform.localPosition = currentPosition;
+            transform.localPosition = new Vector3(transform.localScale.x/2-transform.localScale.x/4, transform.localPosition.y, transform.localPosition.z);
         }
 
         if(currentMonsterOnLine != null)
