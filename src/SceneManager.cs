@@ -574,7 +574,7 @@ public class SceneManager : MonoBehaviour
         else
         {
             currentPlayerLinePos++;
-            if (currentPlayerLinePos > 10)
+            if (currentPlayerLinePos > playerLinePositions.Length - 1)
             {
                 currentPlayerLinePos = 0;
             }
